@@ -115,6 +115,13 @@ public class AdsManager : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        // RewardBasedVideoAd.Instance outlives this object; a handler left on it would credit each
+        // reward once more for every menu loaded since.
+        rewardAd.OnAdRewarded -= HandleRewardBasedVideoRewarded;
+    }
+
     public void HandleRewardBasedVideoRewarded(object sender, Reward args)
     {
         // Rewards are credited only while a GameManager instance exists.

@@ -82,6 +82,8 @@ public class GameController : MonoBehaviour
 
     public void RestartGame()
     {
+        // As in Home: a restart from the pause panel must not start the new run frozen.
+        Time.timeScale = 1;
         SceneManager.LoadScene("GameScene");
     }
 

@@ -15,5 +15,7 @@ public class GrassSpawner : MonoBehaviour
         float grassY = grassPosition.y;
 
         Vector3 position = new Vector3(0, transform.position.y + yOffset, transform.position.z);
+        GameObject grassNode = Instantiate(grass[randomGrass], position, grass[randomGrass].transform.rotation);
+        grassNode.transform.parent = transform;
     }
 }
