@@ -120,6 +120,8 @@ public class AdsManager : MonoBehaviour
         // RewardBasedVideoAd.Instance outlives this object; a handler left on it would credit each
         // reward once more for every menu loaded since.
         rewardAd.OnAdRewarded -= HandleRewardBasedVideoRewarded;
+        // The banner is a native view that outlives the scene; each menu makes its own.
+        bannerView.Destroy();
     }
 
     public void HandleRewardBasedVideoRewarded(object sender, Reward args)

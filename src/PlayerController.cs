@@ -43,6 +43,8 @@ public class PlayerController : MonoBehaviour
     private bool isDamaged;
 
     private GameObject dashEffect;
+    private int speedUps;
+    private float tempSpeed;
 
     public static bool disableControls = false;
 
@@ -187,11 +189,17 @@ public class PlayerController : MonoBehaviour
 
     public IEnumerator SpeedUp(float duration, float speed)
     {
-        float tempSpeed = moveSpeed;
+        // Overlapping boosts keep the speed saved by the first, and the last to end restores it.
+        if (speedUps++ == 0)
+        {
+            tempSpeed = moveSpeed;
+        }
         moveSpeed = speed;
         yield return new WaitForSeconds(duration);
-        // Restores the speed saved when this boost began.
-        moveSpeed = tempSpeed;
+        if (--speedUps == 0)
+        {
+            moveSpeed = tempSpeed;
+        }
     }
 
     public IEnumerator BlinkPlayer()

@@ -37,11 +37,16 @@ public static class SaveSystem
     }
 
     /// <summary>
-    /// Copies only gems and candy bongs; the other fields are written as the cache last held them,
-    /// or as defaults if SaveData has not run.
+    /// Copies only gems and candy bongs; the other fields are written as the save file holds them.
     /// </summary>
     public static void UpdateData(StoreData data) 
     {
+        // Read before FileMode.Create empties the file.
+        StoreData saved = LoadData();
+        if(saved != null) 
+        {
+            storeData = saved;
+        }
         FileStream stream = new FileStream(path, FileMode.Create);
 
         //set the store data

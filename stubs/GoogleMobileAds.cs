@@ -30,6 +30,7 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request) { }
         public void Show() => Console.WriteLine($"Ad: banner {adUnitId} shown");
         public void Hide() => Console.WriteLine($"Ad: banner {adUnitId} hidden");
+        public void Destroy() { }
     }
 
     public class InterstitialAd

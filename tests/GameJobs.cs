@@ -101,7 +101,10 @@ public class GameJobs : Session
         Assert.Contains("HealthBar=100", Play("touch Obstacle", "touch Heart"));
         Play("touch SpeedUp");
         Assert.Equal(50f, Player.moveSpeed);
-        Play("wait 5");
+        // A second boost during the first keeps the speed up until the second ends.
+        Play("wait 1", "touch SpeedUp", "wait 4");
+        Assert.Equal(50f, Player.moveSpeed);
+        Play("wait 1");
         Assert.Equal(30f, Player.moveSpeed);
     }
 
