@@ -324,9 +324,9 @@ public class GameManager : MonoBehaviour
 
     public void BuyDash() {
         // 100 gems buy 5 dash. For example, 250 gems and 30 dash become 150 gems and 35 dash.
-        if(storeData.gems >= 100) {
+        if(storeData.gems >= dashPrice) {
             MusicManager.instance.PlaySuccessClip();
-            storeData.gems -= 100;
+            storeData.gems -= dashPrice;
             storeData.dash += 5;
             SaveSystem.SaveData(storeData);
 

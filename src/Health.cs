@@ -13,13 +13,12 @@ public class Health
     public int GetHealth() => health;
 
     /// <summary>
-    /// Adds to health rather than setting it. The cap is 100 whatever maxHealth is; for example, 80
-    /// + 50 gives 100.
+    /// Adds to health, capped at maxHealth; for example, 80 + 50 gives 100.
     /// </summary>
-    public void SetHealth(int healthAmount) {
+    public void AddHealth(int healthAmount) {
         health += healthAmount;
-        if(health > 100) {
-            health = 100;
+        if(health > maxHealth) {
+            health = maxHealth;
         }
     }
 

@@ -29,6 +29,6 @@ public class HealthManager : MonoBehaviour
     }
 
     public void Heal(int heal) {
-        health.SetHealth(heal);
+        health.AddHealth(heal);
     }
 }

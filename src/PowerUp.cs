@@ -27,7 +27,7 @@ public class PowerUp : MonoBehaviour
         }
 
         if(other.tag == "Player" && transform.tag == "Heart") {
-            // Healing adds 50 and is capped at 100 by Health.SetHealth.
+            // Healing adds 50 and is capped at 100 by Health.AddHealth.
             HealthManager.instance.Heal(50);
         }
     }
