@@ -11,9 +11,9 @@ public class CollectibleSpawner : MonoBehaviour
         // Random.Range with ints excludes the upper bound, so the roll is 0–99. A spawnRate of 30
         // gives a 30% chance.
         if(Random.Range(0, 100) < spawnRate) {
-            int randomeCollectible = Random.Range(0, collectables.Length);
+            int randomCollectible = Random.Range(0, collectables.Length);
 
-            GameObject node = Instantiate(collectables[randomeCollectible], transform.position, collectables[randomeCollectible].transform.rotation);
+            GameObject node = Instantiate(collectables[randomCollectible], transform.position, collectables[randomCollectible].transform.rotation);
             node.transform.parent = transform;
         }
     }

@@ -348,8 +348,8 @@ public class GameManager : MonoBehaviour
     /// <summary>
     /// Replaces the stored count with the remaining dash; it does not subtract.
     /// </summary>
-    public void UpdateDash(int usedDash) {
-        storeData.dash = usedDash;
+    public void UpdateDash(int availableDash) {
+        storeData.dash = availableDash;
         SaveSystem.SaveData(storeData);
     }
 

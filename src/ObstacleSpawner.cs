@@ -10,8 +10,8 @@ public class ObstacleSpawner : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        int randomenode = Random.Range(0, obstacles.Length);
-        GameObject node = obstacles[randomenode];
+        int randomNode = Random.Range(0, obstacles.Length);
+        GameObject node = obstacles[randomNode];
 
         Vector3 position = new Vector3(transform.position.x, yPosition, transform.position.z);
         GameObject obstacle = Instantiate(node, position, node.transform.rotation);
