@@ -5,14 +5,9 @@ public class GrassSpawner : MonoBehaviour
     public GameObject[] grass;
     public float yOffset = 4.7f;
 
-    /// <summary>
-    /// Requires a parent, because transform.parent is dereferenced.
-    /// </summary>
     private void Awake()
     {
         int randomGrass = Random.Range(0, grass.Length);
-        Vector3 grassPosition = transform.parent.transform.position;
-        float grassY = grassPosition.y;
 
         Vector3 position = new Vector3(0, transform.position.y + yOffset, transform.position.z);
         GameObject grassNode = Instantiate(grass[randomGrass], position, grass[randomGrass].transform.rotation);

@@ -51,7 +51,7 @@ public class LevelManager : MonoBehaviour
 
         Vector3 p = new Vector3(0, 0, offset * levelCounter);
 
-        GameObject level = Instantiate(
+        Instantiate(
             platformLevels[levelIndex], 
             p, Quaternion.identity
         );
